@@ -68,6 +68,7 @@ namespace ReadRegistry
                         {
                             LogManager.Write("ReadRegistryKey, XPE with proxy support");
 
+                            rk.Close();
                             rk = Registry.LocalMachine;
                             rk = rk.OpenSubKey("SOFTWARE\\Wow6432Node\\VideoOS\\DeviceDrivers");
 
@@ -83,9 +84,8 @@ namespace ReadRegistry
                             }
                             else
                             {
-                                // An empty string, unlike null, still counts as found and sets
-                                // TARGETDIR to empty.
-                                keyValue = "";
+                                // Null, as not found, so TARGETDIR keeps its default.
+                                keyValue = null;
                             }
                         }
                         else
@@ -99,6 +99,13 @@ namespace ReadRegistry
             catch
             {
 
+            }
+            finally
+            {
+                if (rk != null)
+                {
+                    rk.Close();
+                }
             }
 
             // Logs and returns null when no key or value exists; the empty catch also ends here

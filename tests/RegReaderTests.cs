@@ -55,12 +55,12 @@ namespace ReadRegistry.Tests
         }
 
         [Fact]
-        public void XpeWithProxySupportTakesXpeInstallPathOrEmptyWithoutDriverKey()
+        public void XpeWithProxySupportTakesXpeInstallPathOrKeepsTargetDirWithoutDriverKey()
         {
             SetKey(@"SOFTWARE\Wow6432Node\SurveillanceSystem", "ProxySupport", "yes");
             SetKey(@"SOFTWARE\Wow6432Node\SurveillanceSystem", "InstallPath", @"E:\Xpe");
             Run("false");
-            Assert.Equal("", GlobalData.GetValue("TARGETDIR"));
+            Assert.Equal("unset", GlobalData.GetValue("TARGETDIR"));
 
             SetKey(@"SOFTWARE\VideoOS\DeviceDrivers", "XpeInstallPath", @"D:\Proxy");
             Run("false");
